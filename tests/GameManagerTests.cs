@@ -45,7 +45,7 @@ public class GameManagerTests
 	}
 
 	[Fact]
-	public void StageClearSavesPostsToTheServerAndLoadsTheNextStage()
+	public async Task StageClearSavesPostsToTheServerAndLoadsTheNextStage()
 	{
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -60,8 +60,8 @@ public class GameManagerTests
 		{
 			var request = listener.GetContextAsync();
 			Play.Stage(7, "StageClear");
-			Assert.True(request.Wait(TimeSpan.FromSeconds(10)));
-			var context = request.Result;
+			Assert.Same(request, await Task.WhenAny(request, Task.Delay(10000)));
+			var context = await request;
 			Assert.Equal("/festival/stageclear.php", context.Request.Url.AbsolutePath);
 			Assert.Contains("stage=7", new StreamReader(context.Request.InputStream).ReadToEnd());
 			context.Response.Close();

@@ -15,7 +15,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Host
 {
-	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+	const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 	static readonly Assembly game = typeof(GameManager).Assembly;
 
 	public static GameManager manager;
@@ -73,7 +73,7 @@ public static class Host
 	{
 		for (var t = target.GetType(); t != null && t.Assembly == game; t = t.BaseType)
 		{
-			foreach (var f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
+			foreach (var f in t.GetFields(Members | BindingFlags.DeclaredOnly))
 			{
 				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 				var ft = f.FieldType;
@@ -172,7 +172,7 @@ public static class Host
 		var targets = typeName == null ? scripts.Cast<Component>() : Engine.Components().Where(c => c.GetType().Name == typeName);
 		foreach (var target in targets)
 		{
-			var property = target.GetType().GetProperty(member, Fields);
+			var property = target.GetType().GetProperty(member, Members);
 			if (property != null)
 			{
 				Console.WriteLine("  " + command + " = " + property.GetValue(target));
@@ -181,7 +181,7 @@ public static class Host
 			var methods = new List<MethodInfo>();
 			for (var t = target.GetType(); t != null; t = t.BaseType)
 			{
-				methods.AddRange(t.GetMethods(Fields | BindingFlags.DeclaredOnly).Where(m => m.Name == member));
+				methods.AddRange(t.GetMethods(Members | BindingFlags.DeclaredOnly).Where(m => m.Name == member));
 			}
 			int given = arg == null ? 0 : 1;
 			var method = methods.FirstOrDefault(m => m.GetParameters().Length == given)

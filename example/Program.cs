@@ -32,9 +32,10 @@ public static class Program
 			if (!Host.Run(line))
 			{
 				Console.WriteLine("The end: " + SceneManager.GetActiveScene().name);
-				return 0;
+				break;
 			}
 		}
+		UnityEngine.WWW.WaitSent();
 		return 0;
 	}
 }

@@ -271,6 +271,7 @@ namespace UnityEngine
 	public class WWW
 	{
 		static HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		static List<Task> sent = new List<Task>();
 		Task task;
 		public string text;
 		public string error;
@@ -278,7 +279,11 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			task = Send(url, form);
+			sent.Add(task);
 		}
+
+		/// <summary>For the host: waits for the posts still in flight before the program exits.</summary>
+		public static void WaitSent() { Task.WaitAll(sent.ToArray()); }
 
 		async Task Send(string url, WWWForm form)
 		{

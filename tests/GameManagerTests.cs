@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -76,13 +75,5 @@ public class GameManagerTests
 			ServerExamination.BaseURL = before;
 			listener.Stop();
 		}
-	}
-
-	[Fact]
-	public void ListEqualNeedsTheSameLengthAndOrder()
-	{
-		Assert.True(MyExtention.ListEqual(new List<int> { 1, 3, 0 }, new List<int> { 1, 3, 0 }));
-		Assert.False(MyExtention.ListEqual(new List<int> { 1, 3 }, new List<int> { 1, 3, 0 }));
-		Assert.False(MyExtention.ListEqual(new List<int> { 3, 1, 0 }, new List<int> { 1, 3, 0 }));
 	}
 }

@@ -53,19 +53,23 @@ public static class Host
 		}
 		foreach (var s in scripts) Fill(s, s.GetType().Name);
 		manager = (GameManager)scripts[0];
-		var movie = Script<AdfurikunMovie>();
-		AdfurikunMovie.MoveEvent print = (appid, key, log) => Console.WriteLine("[movie] " + log);
-		movie.OnNotPrepared += print;
-		movie.OnPrepareSuccess += print;
-		movie.OnStartPlaying += print;
-		movie.OnFinishedPlaying += print;
-		movie.OnFailedPlaying += print;
-		movie.OnAdClose += print;
+		Listen(Script<AdfurikunMovie>(), (appid, key, log) => Console.WriteLine("[movie] " + log));
 		// Awake runs once the fields are set, as when Unity loads the scene.
 		foreach (var s in scripts) s.gameObject.SetActive(true);
 		for (int i = 0; i < 600 && !Engine.Started(manager); i++) Engine.Frame();
 		shown.Clear();
 		Print();
+	}
+
+	/// <summary>Hands every status event of the reward movie to the handler.</summary>
+	public static void Listen(AdfurikunMovie movie, AdfurikunMovie.MoveEvent handler)
+	{
+		movie.OnNotPrepared += handler;
+		movie.OnPrepareSuccess += handler;
+		movie.OnStartPlaying += handler;
+		movie.OnFinishedPlaying += handler;
+		movie.OnFailedPlaying += handler;
+		movie.OnAdClose += handler;
 	}
 
 	/// <summary>Fills the serialized fields as the scene file would.</summary>
@@ -210,16 +214,7 @@ public static class Host
 				}
 				else values[i] = ps[i].DefaultValue;
 			}
-			object result;
-			try
-			{
-				result = method.Invoke(target, values);
-			}
-			catch (TargetInvocationException e)
-			{
-				Console.WriteLine("[exception] " + e.InnerException);
-				return;
-			}
+			var result = Engine.Invoke(target, method, values);
 			if (result is IEnumerator) ((MonoBehaviour)target).StartCoroutine((IEnumerator)result);
 			return;
 		}

@@ -44,7 +44,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a script method as Unity does: an exception is logged and play goes on.</summary>
-		internal static object Invoke(object target, MethodInfo m, object[] args)
+		public static object Invoke(object target, MethodInfo m, object[] args)
 		{
 			try
 			{

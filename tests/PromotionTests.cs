@@ -71,13 +71,7 @@ public class RewardMovieTests
 	static List<string> Listen(AdfurikunMovie movie)
 	{
 		var seen = new List<string>();
-		AdfurikunMovie.MoveEvent add = (appid, key, log) => seen.Add(key + "|" + log);
-		movie.OnNotPrepared += add;
-		movie.OnPrepareSuccess += add;
-		movie.OnStartPlaying += add;
-		movie.OnFinishedPlaying += add;
-		movie.OnFailedPlaying += add;
-		movie.OnAdClose += add;
+		Host.Listen(movie, (appid, key, log) => seen.Add(key + "|" + log));
 		return seen;
 	}
 

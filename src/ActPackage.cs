@@ -140,7 +140,7 @@ public class ActPackage : MonoBehaviour
     IEnumerator IGetHtml(string url)
     {
         var form = new WWWForm();
-        var www = new WWW(url, form);
+        using var www = new WWW(url, form);
         yield return StartCoroutine(IResponseConnect(www, 10f));
 
         // On a request error or an empty body, the web view keeps its current content.
@@ -174,7 +174,7 @@ public class ActPackage : MonoBehaviour
             }
             else
             {
-                break;
+                yield break;
             }
         }
 

@@ -14,7 +14,7 @@ public class DragCotton : MonoBehaviour {
 	private void Update()
 	{
 		var screen = Input.mousePosition;
-		var loc = _camera.ScreenToWorldPoint(screen + _camera.transform.forward * 10);
+		var loc = _camera.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 10));
 		obj.transform.position = loc;
 	}
 }

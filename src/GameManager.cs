@@ -224,6 +224,7 @@ public class StageClearState
 		var form = new WWWForm();
 		form.AddField("unique_id", Crypt.Decrypt(PlayerPrefs.GetString("クッキー")));
 		form.AddField("stage", StageNumber().ToString());
-		yield return new WWW(ServerExamination.BaseURL + "stageclear.php", form);
+		using var www = new WWW(ServerExamination.BaseURL + "stageclear.php", form);
+		yield return www;
 	}
 }

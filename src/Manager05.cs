@@ -356,6 +356,9 @@ public class Manager05 : GameManager
 		UpscreenShow("Up_ClearMaskSt05", "upscreen", false);
 		TextShow("ステージ05セリフ", 36);
 		ismaskget = true;
+		ui.tool.top.obj.SetActive(true);
+		ui.tool.action.obj.SetActive(true);
+		up_screen.blocker.SetActive(false);
 	}
 
 	public void OnScr06St05()

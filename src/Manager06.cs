@@ -331,5 +331,7 @@ public class Manager06 : GameManager
 		AudioController.Play ("open");
 		up_doorlock.SetActive (false);
 		TextShow ("ステージ06セリフ", 37);
+		ui.tool.top.obj.SetActive(true);
+		up_screen.blocker.SetActive(false);
 	}
 }

@@ -287,12 +287,14 @@ public class Manager09 : GameManager
 		indoorman.SetActive(false);
 		fesoutman.SetActive(true);
 
-		// Without istrue, input is restored. Otherwise the piece is handed over and line 47 is
+		// Input is restored either way. With istrue the piece is also handed over and line 47 is
 		// shown.
 		if(!istrue){
 			screen.blocker.SetActive(false);
 			ui.tool.move.obj.SetActive(true);
 		}else{
+			screen.blocker.SetActive(false);
+			ui.tool.move.obj.SetActive(true);
 			ItemGet("item_collection_piece");
 			UpscreenShow("item_collection_piece", "upscreen");
 			TextShow("ステージ09セリフ",47);

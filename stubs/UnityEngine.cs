@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -268,10 +269,11 @@ namespace UnityEngine
 	}
 
 	/// <summary>Posts the form for real; a coroutine that yields it waits until it is done.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		static List<Task> sent = new List<Task>();
+		CancellationTokenSource cancel = new CancellationTokenSource();
 		Task task;
 		public string text;
 		public string error;
@@ -289,7 +291,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				var response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+				var response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields), cancel.Token);
 				text = await response.Content.ReadAsStringAsync();
 				if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
@@ -300,6 +302,9 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return task.IsCompleted; } }
+
+		/// <summary>Ends the request if it is still in flight.</summary>
+		public void Dispose() { cancel.Cancel(); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -33,6 +33,9 @@ public class Stages04To06Tests
 		Play.Run("BackBtnAction;BackBtnAction;OnItemBattery;BackBtnAction;ItemBtnAction item_rc;ItemBtnAction item_rc;OnUpItemRemocon;OnRemoconBack;"
 			+ "ItemBtnAction item_battery;OnRemoconBack;BackBtnAction;OnStandBottomSt05;ItemBtnAction item_bracelet;OnUpStandBottom;OnUpStandBottom;wait 8.5");
 		Assert.Equal("Up_ClearMaskSt05", Play.Up);
+		Assert.True(Play.Mana.ui.tool.top.obj.activeSelf);
+		Assert.True(Play.Mana.ui.tool.action.obj.activeSelf);
+		Assert.False(Play.Mana.up_screen.blocker.activeSelf);
 		Play.Run("BackBtnAction;BackBtnAction;wait 1.1");
 		Assert.Equal("Stage06", Play.Scene);
 	}
@@ -42,7 +45,11 @@ public class Stages04To06Tests
 	{
 		Play.Stage(6, Stick + Play.Each("DrumInputSt06.OnDrumInput", "wait 0.5", 1, 0, 0, 1, 0, 1) + "wait 1;BackBtnAction");
 		Assert.Equal("item_fan", Play.Items);
-		Play.Run("BackBtnAction;OnScr07MoveSt06;OnUpDoorLockSt06;" + Play.Taps("LockInputSt06.OnBtn", "", 7, 3, 4) + "BackBtnAction;wait 0.8;BackBtnAction;wait 1.1");
+		Play.Run("BackBtnAction;OnScr07MoveSt06;OnUpDoorLockSt06;" + Play.Taps("LockInputSt06.OnBtn", "", 7, 3, 4) + "BackBtnAction;wait 0.8");
+		Assert.Equal("ステージ06セリフ #37", Play.Text);
+		Assert.True(Play.Mana.ui.tool.top.obj.activeSelf);
+		Assert.False(Play.Mana.up_screen.blocker.activeSelf);
+		Play.Run("BackBtnAction;wait 1.1");
 		Assert.Equal("Stage07", Play.Scene);
 	}
 

@@ -56,7 +56,11 @@ public class Stages07To09Tests
 		PlayerPrefs.DeleteAll();
 		foreach (var key in new[] { "男面01", "男面02", "男面03", "男面04" }) PlayerPrefs.SetString(key, "Get");
 		Host.Load("Stage09");
-		Play.Run("wait 0.1;BackBtnAction;" + GirlMask + "BackBtnAction;ItemBtnAction item_collection_piece;OnSanpo;wait 6;BackBtnAction;"
+		Play.Run("wait 0.1;BackBtnAction;" + GirlMask);
+		Assert.Equal("item_collection_piece", Play.Up);
+		Assert.False(Play.Mana.screen.blocker.activeSelf);
+		Assert.True(Play.Mana.ui.tool.move.obj.activeSelf);
+		Play.Run("BackBtnAction;ItemBtnAction item_collection_piece;OnSanpo;wait 6;BackBtnAction;"
 			+ "ItemBtnAction item_collection;OnLastMan;BackBtnAction;wait 1.1");
 		Assert.Equal("TrueEnd", Play.Scene);
 		Assert.Equal("True", PlayerPrefs.GetString("トゥルーエンド"));

@@ -1,4 +1,3 @@
-using UGUIWebView = UniWebView;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
@@ -8,19 +7,19 @@ using System.Text;
 using UI;
 using UnityEngine.Networking;
 
-[RequireComponent(typeof(UGUIWebView))]
+[RequireComponent(typeof(UniWebView))]
 public class ActPackage : MonoBehaviour
 {
-    [SerializeField] UGUIWebView u_webview;
+    [SerializeField] UniWebView u_webview;
 
     [SerializeField] Image close;
 
 
 	// Uniwebview delegate.
-    public event UGUIWebView.LoadCompleteDelegate OnLoadComplete;
-    public event UGUIWebView.ReceivedMessageDelegate OnReceivedMessage;
-    public event UGUIWebView.WebViewShouldCloseDelegate OnClose;
-    public event UGUIWebView.EvalJavaScriptFinishDelegate OnJavaScriptFinish;
+    public event UniWebView.LoadCompleteDelegate OnLoadComplete;
+    public event UniWebView.ReceivedMessageDelegate OnReceivedMessage;
+    public event UniWebView.WebViewShouldCloseDelegate OnClose;
+    public event UniWebView.EvalJavaScriptFinishDelegate OnJavaScriptFinish;
 
 	public bool IsPackage
 	{

@@ -46,7 +46,7 @@ public class ActPackage : MonoBehaviour
     {
         // Each call adds these handlers again, so calling Load twice forwards every event twice.
         u_webview.OnLoadCompleted += LoadCompleted;
-        u_webview.OnReceiveMessage += ReceivedMessaged;
+        u_webview.OnReceiveMessage += ReceivedMessage;
         u_webview.url = GetAccessURL();
         u_webview.Init("url");
     }
@@ -57,7 +57,7 @@ public class ActPackage : MonoBehaviour
             OnLoadComplete(webview, issuccess, errmsg);
     }
 
-    void ReceivedMessaged(UniWebView webview, UniWebViewMessage message)
+    void ReceivedMessage(UniWebView webview, UniWebViewMessage message)
     {
         if (OnReceivedMessage != null)
             OnReceivedMessage(webview, message);

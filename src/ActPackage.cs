@@ -120,9 +120,7 @@ public class ActPackage : MonoBehaviour
 
     string GetAccessURL()
     {
-        var deviceId = string.Empty;
-
-        deviceId = "10211";
+        var deviceId = "10211";
 
         var os = "android";
         // The trailing slash and every "festival" are removed from the server base URL. unique_id

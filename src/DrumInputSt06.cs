@@ -41,11 +41,11 @@ public class DrumInputSt06 : MonoBehaviour
             taps.Add(num);//太鼓のリストに追加
             sticks[num].SetActive(true);//バチを表示
             mana.ui.tool.action.obj.SetActive(false);
-            StartCoroutine(IDrumAftrer(num));//コルーチン開始
+            StartCoroutine(IDrumAfter(num));//コルーチン開始
         }
     }
     //太鼓アフター
-    private IEnumerator IDrumAftrer(int num)
+    private IEnumerator IDrumAfter(int num)
     {
         yield return new WaitForSeconds(0.3f);
         sticks[num].SetActive(false);//バチを非表示

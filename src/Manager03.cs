@@ -36,7 +36,7 @@ public class Manager03 : GameManager
     bool ismaskget;
     bool isbuckopen;
     bool istenkey;
-    bool isballonget;
+    bool isballoonget;
 
 
     protected override IEnumerator Start()
@@ -348,7 +348,7 @@ public class Manager03 : GameManager
                 isbuckopen = true;
                 up_buckettop.SetActive(false);
                 // A balloon already taken is not shown again.
-                if (!isballonget)
+                if (!isballoonget)
                 {
                     up_itemballoon.SetActive(true);
                 }
@@ -392,9 +392,9 @@ public class Manager03 : GameManager
     //風船
     public void OnItemBalloon()
     {
-        if (istenkey && !isballonget)
+        if (istenkey && !isballoonget)
         {
-            isballonget = true;
+            isballoonget = true;
             ItemGet("item_balloon", true, true);          
             up_itemballoon.SetActive(false);
             manobj.SetActive(true);

@@ -36,7 +36,7 @@ public class Manager04 : GameManager
 	private bool isstartgirl;
 	private bool isgirlpick;
 	private bool ishoseupst04;
-	private bool isdriveerget;
+	private bool isdriverget;
 	private bool istakook;
 	private bool ispickgive;
 	private bool isclear;
@@ -98,12 +98,12 @@ public class Manager04 : GameManager
 	{
 		base.BackBtnAction();
 		// たこ焼きを渡した後ドライバーゲット
-		if (ismantakogive && !isdriveerget)
+		if (ismantakogive && !isdriverget)
 		{
 			ItemGet("item_driver", true, true);
 			UpscreenShow("item_driver", "upscreen", false);
 			TextShow("アイテムゲット時St04", 6);
-			isdriveerget = true;
+			isdriverget = true;
 			takoman.PlayForward();
 		}
 		// たこ焼き屋閉じる
@@ -354,7 +354,7 @@ public class Manager04 : GameManager
 	/// </summary>
 	public void OnSpeakerMachine()
 	{
-		if (isdriveerget)
+		if (isdriverget)
 		{
 			UpscreenShow("Up_SpeakerTenkey", "upscreen", true);
 		}

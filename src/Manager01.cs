@@ -668,12 +668,12 @@ public class Manager01 : GameManager
 	}
 
 	/// <summary>
-	/// The parameter is a syrup type, despite its name. Since each bottle sits in at most one slot,
-	/// hiding that bottle's sprite in all five slots is enough.
+	/// bottlenum is the syrup type, 1 to 3. Since each bottle sits in at most one slot, hiding that
+	/// bottle's sprite in all five slots is enough.
 	/// </summary>
-	private void BottleGet(int framenum)
+	private void BottleGet(int bottlenum)
 	{
-		if (isbottle01 && framenum == 1)
+		if (isbottle01 && bottlenum == 1)
 		{
 			ItemGet("item_syrup");
 			isbottle01 = false;
@@ -683,7 +683,7 @@ public class Manager01 : GameManager
 			syrup04[0].SetActive(false);
 			syrup05[0].SetActive(false);
 		}
-		else if (isbottle02 && framenum == 2)
+		else if (isbottle02 && bottlenum == 2)
 		{
 			ItemGet("item_syrup2");
 			isbottle02 = false;
@@ -693,7 +693,7 @@ public class Manager01 : GameManager
 			syrup04[1].SetActive(false);
 			syrup05[1].SetActive(false);
 		}
-		else if (isbottle03 && framenum == 3)
+		else if (isbottle03 && bottlenum == 3)
 		{
 			ItemGet("item_syrup3");
 			isbottle03 = false;
